@@ -1,0 +1,17 @@
+namespace Com.Google.Android.Gms.Games.Stats {
+/// <summary>
+/// Player statistics; probabilities and percentiles are floats, and counts are ints.
+/// </summary>
+public interface PlayerStats {
+    float getAverageSessionLength();
+    float getChurnProbability();
+    int getDaysSinceLastPlayed();
+    int getNumberOfPurchases();
+    int getNumberOfSessions();
+    float getSessionPercentile();
+    float getSpendPercentile();
+    float getSpendProbability();
+    float getHighSpenderProbability();
+    float getTotalSpendNext28Days();
+}
+}

@@ -1,0 +1,8 @@
+namespace Com.Google.Android.Gms.Games.Stats {
+/// <summary>
+/// Loads player stats asynchronously through a pending result.
+/// </summary>
+public interface Stats {
+    Com.Google.Android.Gms.Common.Api.PendingResult<Stats_LoadPlayerStatsResultObject> loadPlayerStats(Com.Google.Android.Gms.Common.Api.GoogleApiClient arg_GoogleApiClient_1, bool arg_bool_2);
+}
+}
