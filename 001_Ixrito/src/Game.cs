@@ -2,7 +2,6 @@ using UnityEngine;
 using Ixrito.ResourceManagement;
 using Ixrito.UI.Other;
 using Ixrito.GameFrameWork;
-using Ixrito.Logger;
 using Ixrito.Core;
 using BloodDrift;
 using Ixrito.Persistence;

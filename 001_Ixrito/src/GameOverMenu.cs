@@ -69,7 +69,7 @@ public class GameOverMenu : MenuBase
 			{
 				// Any other menu ID plays the sound and mutes the music, and does nothing when
 				// hidden.
-				SoundManager.PlaySound(SoundName.OVERFLOW, false);
+				SoundManager.PlaySound(SoundManager.SOUND.OVERFLOW, false);
 				_mainMusic.mute = true;
 			}
 		}

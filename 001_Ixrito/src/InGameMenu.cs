@@ -53,7 +53,7 @@ public class InGameMenu : MenuBase
 	{
 		if (show)
 		{
-			// Free roam hides both health and level; campaign shows both; any other mode shows
+			// Free roam hides both health and level; level mode shows both; any other mode shows
 			// health only.
 			if (Game.GameMode == Game.GAME_MODE.FREE_ROAM)
 			{
@@ -63,7 +63,7 @@ public class InGameMenu : MenuBase
 			else
 			{
 				_healthRoot.SetActive(true);
-				if (Game.GameMode == Game.GAME_MODE.CAMPAIGN)
+				if (Game.GameMode == Game.GAME_MODE.HIGHSCORE_LEVELS)
 				{
 					_levelContainer.SetActive(true);
 				}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Ixrito.UI.Menu;
-using Ixrito.Logger;
 using Ixrito.Core;
 using Ixrito.Persistence;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using Ixrito.UI.Menu;
 using Ixrito.Language;
 using Ixrito.GameFrameWork;
-using Ixrito.Notification;
 using Ixrito.Core;
 
 /// <summary>

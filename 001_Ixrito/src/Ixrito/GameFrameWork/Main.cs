@@ -1,13 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Purchasing.Security;
 using UnityEngine.Advertisements;
 using Ixrito;
-using Ixrito.Storage;
 using Ixrito.Language;
 using Ixrito.Persistence;
 using Ixrito.UI.Menu;
-using Ixrito.UI.Text;
 using Ixrito.Tools.Motion;
 using UnityEngine.Analytics;
 using Firebase.Analytics;

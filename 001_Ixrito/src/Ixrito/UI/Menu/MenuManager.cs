@@ -196,7 +196,7 @@ namespace Ixrito.UI.Menu
 		private void ButtonUpHandler(int buttonID)
 		{
 			/* Sound toggle button is handled locally in this case. */
-			if (buttonID == (int)MenuButtons.TOGGLE_SOUND)
+			if (buttonID == (int)MenuButtons.SOUND_TOGGLE)
 			{
 				_soundToggle.Toggle();
 			}
