@@ -447,8 +447,8 @@ namespace Ixrito.GameFrameWork
                     }
                 break;
                 case (STATE.LOGGING_OUT):
-                    // Logging out only shows the main menu again; no sign-out call is made in this
-                    // state.
+                    // Signs the player out (and turns auto-login off), then shows the main menu again.
+                    Ixrito.GPG.GPGInterface.LogOut();
                     _menuManager.Show(MenuID.MAIN_MENU, true);
                     _state = STATE.SHOWING_MAIN_MENU;
                 break;
