@@ -141,8 +141,8 @@ namespace GameHost
 		}
 
 		/// <summary>
-		/// What a player sees: the menus showing with their visible buttons, the visible texts
-		/// (shadow copies left out), the blocks counter, the car and the minimap's icons.
+		/// What a player sees: the menus showing with their visible buttons, the texts active and in
+		/// view (shadow copies left out), the blocks counter, the car and the minimap's icons.
 		/// </summary>
 		public static string Show()
 		{
@@ -169,7 +169,7 @@ namespace GameHost
 			foreach (GameObject go in Engine.Objects)
 			{
 				TextMesh mesh = go.GetComponent<TextMesh>();
-				if (mesh != null && go.activeInHierarchy && mesh.text.Length > 0 && !go.name.EndsWith("Shadow") && mesh != _scene.Blocks)
+				if (mesh != null && go.activeInHierarchy && mesh.text.Length > 0 && !go.name.EndsWith("Shadow") && mesh != _scene.Blocks && OnScreen(go.transform))
 				{
 					text.Append(" [" + mesh.text.Replace("\n", " / ") + "]");
 				}
@@ -196,6 +196,23 @@ namespace GameHost
 			}
 			text.AppendLine("minimap:" + (icons.Length > 0 ? icons.ToString() : " -"));
 			return text.ToString();
+		}
+
+		/// <summary>
+		/// Whether the camera above it in the hierarchy has it in view (messages slide out of it).
+		/// </summary>
+		private static bool OnScreen(Transform transform)
+		{
+			for (Transform parent = transform; parent != null; parent = parent.parent)
+			{
+				Camera camera = parent.GetComponent<Camera>();
+				if (camera != null)
+				{
+					Vector3 view = camera.WorldToViewportPoint(transform.position);
+					return view.x >= 0f && view.x <= 1f && view.y >= 0f && view.y <= 1f && view.z > 0f;
+				}
+			}
+			return true;
 		}
 
 		private static object Get(object target, string field)
