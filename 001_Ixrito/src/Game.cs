@@ -558,6 +558,7 @@ public class Game : GameBase
         }
         Vector3 direction = _nudge.transform.position - pos;
         _nudge.Push( direction );
+        _shaker.IncreaseTrauma(0.5f, direction);
         _car.EnableTireTrack();
     }
 

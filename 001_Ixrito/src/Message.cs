@@ -92,8 +92,7 @@ public class Message : MonoBehaviour
         {
             _shadow.text = text;
         }
-        _container.SetActive(true);
-        _mover.Go();
+        _show = true;
     }
 
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's physics: sphere and box colliders, enter messages on overlap, ray and sphere casts.
+// Stand-in for the Unity engine's physics: sphere and box colliders, enter messages on overlap between layers that meet, ray and sphere casts.
 using System;
 using System.Collections.Generic;
 
@@ -133,12 +133,18 @@ namespace UnityEngine
     {
         public Vector3 size { get; set; } = Vector3.one;
 
+        // Half the extent of the world box around the turned box: each turned axis counts in full.
         internal Vector3 WorldHalf
         {
             get
             {
                 Vector3 s = transform.LossyScale;
-                return new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)) * 0.5f;
+                Quaternion r = transform.rotation;
+                Vector3 x = r * new Vector3(size.x * s.x * 0.5f, 0.0f, 0.0f);
+                Vector3 y = r * new Vector3(0.0f, size.y * s.y * 0.5f, 0.0f);
+                Vector3 z = r * new Vector3(0.0f, 0.0f, size.z * s.z * 0.5f);
+                return new Vector3(Math.Abs(x.x) + Math.Abs(y.x) + Math.Abs(z.x), Math.Abs(x.y) + Math.Abs(y.y) + Math.Abs(z.y),
+                    Math.Abs(x.z) + Math.Abs(y.z) + Math.Abs(z.z));
             }
         }
 
@@ -199,6 +205,15 @@ namespace UnityEngine
     {
         #region FIELDS
         private static HashSet<(Collider, Collider)> _touching = new HashSet<(Collider, Collider)>();
+        private static readonly HashSet<(int, int)> _ignoredLayers = new HashSet<(int, int)>();
+        #endregion
+
+        #region SETTINGS
+        // The project's layer collision matrix: pairs of layers whose colliders never meet.
+        public static void IgnoreLayerCollision(int layer1, int layer2)
+        {
+            _ignoredLayers.Add((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
+        }
         #endregion
 
         #region QUERIES
@@ -242,6 +257,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             _touching.Clear();
+            _ignoredLayers.Clear();
         }
 
         internal static void Simulate()
@@ -254,7 +270,9 @@ namespace UnityEngine
                 {
                     Collider a = live[i], b = live[j];
                     Rigidbody bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
-                    if ((bodyA == null && bodyB == null) || (bodyA != null && bodyA == bodyB) || !a.Overlaps(b))
+                    int layerA = a.gameObject.layer, layerB = b.gameObject.layer;
+                    if ((bodyA == null && bodyB == null) || (bodyA != null && bodyA == bodyB)
+                        || _ignoredLayers.Contains((Math.Min(layerA, layerB), Math.Max(layerA, layerB))) || !a.Overlaps(b))
                     {
                         continue;
                     }

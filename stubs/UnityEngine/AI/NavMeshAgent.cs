@@ -41,6 +41,11 @@ namespace UnityEngine.AI
         internal void Move()
         {
             velocity = Vector3.zero;
+            if (!IsActiveAndEnabled)
+            {
+                // Switched off, the agent leaves the navmesh and forgets its path, as the engine's does.
+                _hasPath = false;
+            }
             if (!_hasPath || isStopped || !IsActiveAndEnabled || Time.deltaTime <= 0.0f)
             {
                 return;
