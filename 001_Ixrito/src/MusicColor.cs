@@ -51,6 +51,7 @@ public class MusicColor : MonoBehaviour
 
 	private void Start()
 	{
+		_phaser.OnPhase					+=PhaseHandler;
 		_skyPhaser.OnPhase				+=SkyPhaseHandler;
 	}
 

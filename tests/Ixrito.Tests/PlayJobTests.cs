@@ -173,6 +173,8 @@ namespace Ixrito.Tests
 			Transform[] wheels = Vehicle().GetComponentsInChildren<Transform>().Where(t => t.name.StartsWith("Wheel")).ToArray();
 			Transform trex = All<TRex>()[0].transform;
 			Color sky = RenderSettings.ambientSkyColor;
+			Camera camera = Named("MainCamera").GetComponent<Camera>();
+			Color background = camera.backgroundColor;
 			Vector3 trexAt = trex.position;
 			Quaternion rolled = wheels[2].localRotation;
 
@@ -185,6 +187,7 @@ namespace Ixrito.Tests
 			Assert.Equal(315f, wheels[0].localEulerAngles.y, 1);
 			Engine.Run(2);
 			Assert.NotEqual(sky, RenderSettings.ambientSkyColor);
+			Assert.NotEqual(background, camera.backgroundColor);
 			Assert.NotEqual(trexAt, trex.position);
 			Assert.InRange(trex.position.x, 2000 - 85, 2000 + 85);
 			Assert.InRange(trex.position.z, -85, 85);
