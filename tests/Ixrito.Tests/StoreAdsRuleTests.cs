@@ -60,6 +60,24 @@ namespace Ixrito.Tests
 		}
 
 		[Fact]
+		public void AFreeVehicleWonFromThePauseOrTheGameOverMenuIsFollowedByAFreshGame()
+		{
+			const string WIN_THEN_PLAY = ";click DELAY_ADS;wait 2;click BACK;wait 4;" + StoreAdsJobTests.PLAY + ";show;wait 5;show";
+			string pause = Play(StoreAdsJobTests.FIRST_RUN + ";" + StoreAdsJobTests.PLAY + ";click PAUSE;wait 1" + WIN_THEN_PLAY);
+			// The ad also delayed ads for a day, which hides its button: that day is over.
+			PersistenceManager<PersistentData>.Load();
+			DelayedAgo(new TimeSpan(24, 1, 0));
+			PersistenceManager<PersistentData>.Save(true);
+			string gameOver = Play("wait 13;" + StoreAdsJobTests.PLAY + ";wait 45" + WIN_THEN_PLAY);
+
+			Assert.All(new[] { pause, gameOver }, output =>
+			{
+				Assert.Contains("state: UNLOCKING_NEW_VEHICLE\nstate: MOVING_CAMERA_TO_MAIN_MENU\nstate: SHOWING_MAIN_MENU\n", output);
+				Assert.Matches(@"\[00:30:00\] \[0\] (.*\n){5}.*\[00:2\d:\d\d\] \[0\] .*\n.*\n.*\nminimap: .* zombies 20\n", output);
+			});
+		}
+
+		[Fact]
 		public void TheDelayLastsTwentyFourHoursAndItsTimeLeftIsShownInHoursAndMinutes()
 		{
 			PersistenceManager<PersistentData>.Load();

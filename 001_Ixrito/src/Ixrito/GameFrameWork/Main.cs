@@ -713,13 +713,19 @@ namespace Ixrito.GameFrameWork
                             // unlock screen closes.
                             PersistenceManager<PersistentData>.AddBlocks(50);
                             PersistenceManager<PersistentData>.Data.SelectedVehicleIndex = _vehicle.UnlockRandomModel();
+                            // The unlock screen always returns to the main menu. Started from the
+                            // pause or game-over menu, it first stops that game and goes back the
+                            // way their Main menu buttons do, so the next game starts fresh.
+                            if (_returnState != STATE.SHOWING_MAIN_MENU)
+                            {
+                                _game.StopGame();
+                                Time.timeScale = 1;
+                                _returnState = STATE.MOVING_CAMERA_TO_MAIN_MENU;
+                            }
                             _resumeTimeScale = Time.timeScale;
                             Time.timeScale = 0;
                             _unlockMenu.ShowModel(PersistenceManager<PersistentData>.Data.SelectedVehicleIndex);
                             _menuManager.Show(MenuID.UNLOCKING_VEHICLE_MENU, true);
-                            // The unlock screen always returns to the main menu, even when the
-                            // rewarded ad was started from the pause or game-over menu.
-                            _returnState = STATE.SHOWING_MAIN_MENU;
                             _state = STATE.UNLOCKING_NEW_VEHICLE;
                         }
                         else
