@@ -44,12 +44,12 @@ namespace Ixrito.Tests
 			string[] shown = text.Split("menu MAIN_MENU: ");
 
 			Assert.StartsWith("PREV_VEHICLE NEXT_VEHICLE LANGUAGE", shown[1]);
-			Assert.Contains("car: Tank (locked) at", shown[1]);
+			Assert.Contains("car: Pickup (locked) at", shown[1]);
 			Assert.Contains("no such button on screen", shown[1]);
 			Assert.StartsWith("START_GAME PREV_VEHICLE", shown[2]);
 			Assert.Contains("car: Buggy at", shown[2]);
 			Assert.StartsWith("PREV_VEHICLE NEXT_VEHICLE", shown[3]);
-			Assert.Contains("car: Pickup (locked) at", shown[3]);
+			Assert.Contains("car: Tank (locked) at", shown[3]);
 		}
 
 		[Fact]
@@ -184,7 +184,7 @@ namespace Ixrito.Tests
 			Assert.DoesNotContain("LANGUAGE_MENU", second);
 			Assert.Contains("[Jugar]", second);
 			Assert.True(int.Parse(blocks) >= 50);
-			Assert.Contains("blocks: " + blocks + "\ncar: Tank at", second);
+			Assert.Contains("blocks: " + blocks + "\ncar: Pickup at", second);
 			Assert.Contains("[Tiempo restante] [Puntos] [Récord] [00:30:00] [0] [" + score + "]", second);
 		}
 

@@ -397,16 +397,14 @@ namespace Ixrito.GameFrameWork
                     }
                     else if (_nextVehicle)
                     {
-                        // Next and previous are crossed on purpose of the shown code: _nextVehicle
-                        // calls SetPrevModel and _prevVehicle calls SetNextModel.
                         ResetEvents();
-                        _vehicle.SetPrevModel();
+                        _vehicle.SetNextModel();
                         _mainMenu.UpdateStartButton();
                     }
                     else if (_prevVehicle)
                     {
                         ResetEvents();
-                        _vehicle.SetNextModel();
+                        _vehicle.SetPrevModel();
                         _mainMenu.UpdateStartButton();
                     }
                 break;
