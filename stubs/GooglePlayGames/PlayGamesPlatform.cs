@@ -27,12 +27,6 @@ namespace GooglePlayGames
             }
         }
 
-        /// <summary>
-        /// TEST ONLY lookups: best score per leaderboard id, steps per achievement id.
-        /// </summary>
-        public static IReadOnlyDictionary<string, long> Scores { get { return _scores; } }
-        public static IReadOnlyDictionary<string, int> AchievementSteps { get { return _steps; } }
-
         public ILocalUser localUser { get { return _localUser; } }
         #endregion
 

@@ -1,22 +1,13 @@
-// Stand-in for the Unity engine's Animator, Animation and AnimationState: nothing moves; they keep
-// the parameters and clip settings set on them.
+// Stand-in for the Unity engine's Animator, Animation and AnimationState: nothing moves; Animator
+// takes its parameters and Animation keeps the clip settings set on it.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public class Animator : Behaviour
     {
-        private readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
-
         public void SetBool(string name, bool value)
         {
-            _bools[name] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            bool value;
-            return _bools.TryGetValue(name, out value) && value;
         }
     }
 

@@ -11,7 +11,6 @@ namespace UnityEngine
 
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public bool orthographic;
         public float orthographicSize = 5f;
         public int cullingMask = -1;
@@ -48,12 +47,6 @@ namespace UnityEngine
             Vector2 half = HalfExtents(position.z);
             Vector3 local = new Vector3((position.x - 0.5f) * 2f * half.x, (position.y - 0.5f) * 2f * half.y, position.z);
             return transform.position + transform.rotation * local;
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 viewport = WorldToViewportPoint(position);
-            return new Vector3(viewport.x * pixelWidth, viewport.y * pixelHeight, viewport.z);
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 position)

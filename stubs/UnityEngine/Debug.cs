@@ -13,11 +13,6 @@ namespace UnityEngine
             Write(message, string.Empty);
         }
 
-        public static void LogWarning(object message)
-        {
-            Write(message, "Warning: ");
-        }
-
         public static void LogError(object message)
         {
             Write(message, "Error: ");

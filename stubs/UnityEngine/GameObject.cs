@@ -120,13 +120,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>()
-        {
-            List<T> result = new List<T>();
-            Collect(result, false, true);
-            return result.ToArray();
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             T[] all = GetComponentsInChildren<T>(includeInactive);
@@ -136,13 +129,13 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             List<T> result = new List<T>();
-            Collect(result, includeInactive, false);
+            Collect(result, includeInactive);
             return result.ToArray();
         }
 
-        private void Collect<T>(List<T> result, bool includeInactive, bool selfOnly)
+        private void Collect<T>(List<T> result, bool includeInactive)
         {
-            if (!includeInactive && !selfOnly && !activeInHierarchy)
+            if (!includeInactive && !activeInHierarchy)
             {
                 return;
             }
@@ -153,12 +146,9 @@ namespace UnityEngine
                     result.Add(found);
                 }
             }
-            if (!selfOnly)
+            foreach (Transform child in _transform._children)
             {
-                foreach (Transform child in _transform._children)
-                {
-                    child.gameObject.Collect(result, includeInactive, false);
-                }
+                child.gameObject.Collect(result, includeInactive);
             }
         }
 

@@ -57,16 +57,6 @@ namespace UnityEngine
             return button == 0 && _held;
         }
 
-        public static bool GetMouseButtonDown(int button)
-        {
-            return button == 0 && _held && !_wasHeld;
-        }
-
-        public static bool GetMouseButtonUp(int button)
-        {
-            return button == 0 && !_held && _wasHeld;
-        }
-
         public static Touch GetTouch(int index)
         {
             if (index >= touchCount)

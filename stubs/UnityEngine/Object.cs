@@ -10,8 +10,6 @@ namespace UnityEngine
     public class Object
     {
         #region FIELDS
-        private static int _nextId;
-        internal readonly int _id = ++_nextId;
         internal bool _destroyed;
         internal bool _pendingDestroy;
         #endregion

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's ParticleSystem and particle collision events: no particles are
-// simulated; a system keeps whether it plays, and hands out the collision events recorded on it.
+// simulated; a system keeps whether it plays, and no particle hits anything.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -14,8 +14,6 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         #region MEMBERS //////////////////////////////////////////////////////////////////////////////
-        private readonly List<KeyValuePair<GameObject, ParticleCollisionEvent>> _collisions = new List<KeyValuePair<GameObject, ParticleCollisionEvent>>();
-
         public bool isPlaying { get; private set; }
         #endregion
 
@@ -41,27 +39,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        // Records that a particle of this system hit target (the host's or a test's stand-in for the
-        // simulation), to be handed out by GetCollisionEvents.
-        public void AddCollisionEvent(GameObject target, ParticleCollisionEvent collision)
-        {
-            _collisions.Add(new KeyValuePair<GameObject, ParticleCollisionEvent>(target, collision));
-        }
-
-        internal int TakeCollisionEvents(GameObject target, List<ParticleCollisionEvent> events)
-        {
-            events.Clear();
-            for (int i = _collisions.Count - 1; i >= 0; i--)
-            {
-                if (_collisions[i].Key == target)
-                {
-                    events.Insert(0, _collisions[i].Value);
-                    _collisions.RemoveAt(i);
-                }
-            }
-            return events.Count;
-        }
         #endregion
     }
 
@@ -69,7 +46,8 @@ namespace UnityEngine
     {
         public static int GetCollisionEvents(this ParticleSystem ps, GameObject go, List<ParticleCollisionEvent> collisionEvents)
         {
-            return ps.TakeCollisionEvents(go, collisionEvents);
+            collisionEvents.Clear();
+            return 0;
         }
     }
 }

@@ -140,8 +140,6 @@ namespace UnityEngine
     public class RenderTexture : Texture
     {
         #region MEMBERS //////////////////////////////////////////////////////////////////////////////
-        private bool _created;
-
         public int depth;
         public RenderTextureFormat format;
         public RenderTextureReadWrite readWrite;
@@ -162,18 +160,7 @@ namespace UnityEngine
 
         public bool Create()
         {
-            _created = true;
             return true;
-        }
-
-        public void Release()
-        {
-            _created = false;
-        }
-
-        public bool IsCreated()
-        {
-            return _created;
         }
         #endregion
     }
@@ -221,7 +208,6 @@ namespace UnityEngine
     {
         public string text = string.Empty;
         public Font font;
-        public int fontSize;
         public float characterSize = 1f;
         public float lineSpacing = 1f;
         public Color color = Color.white;
@@ -334,8 +320,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
-        public bool flipY;
 
         protected override Bounds LocalBounds
         {
@@ -350,7 +334,6 @@ namespace UnityEngine
 
         public float startWidth = 1f;
         public float endWidth = 1f;
-        public bool useWorldSpace = true;
         #endregion
 
         #region METHODS ///////////////////////////////////////////////////////////////////////////////
