@@ -35,7 +35,7 @@ namespace GoogleMobileAds.Api
             }
             else if (OnAdFailedToLoad != null)
             {
-                OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "Network Error" });
+                OnAdFailedToLoad(this, new AdFailedToLoadEventArgs());
             }
         }
 

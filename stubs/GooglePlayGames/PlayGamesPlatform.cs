@@ -117,7 +117,6 @@ namespace GooglePlayGames
     {
         public bool authenticated { get; private set; }
         public string userName { get; private set; }
-        public string id { get; private set; }
 
         public void Authenticate(Action<bool> callback)
         {
@@ -125,7 +124,6 @@ namespace GooglePlayGames
             {
                 authenticated = true;
                 userName = Environment.UserName;
-                id = Guid.NewGuid().ToString("N");
                 Console.WriteLine("Play Games: signed in as " + userName);
             }
             callback(authenticated);
@@ -135,7 +133,6 @@ namespace GooglePlayGames
         {
             authenticated = false;
             userName = null;
-            id = null;
             Console.WriteLine("Play Games: signed out");
         }
     }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's AudioListener, AudioSource and AudioClip: no sound is made; a source keeps its
-// settings and plays its clip for the clip's length (or until stopped when looping).
+// settings and plays its clip for the clip's length (for ever when looping).
 using System;
 
 namespace UnityEngine
@@ -17,13 +17,12 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public int samples { get; private set; }
-        public int channels { get; private set; }
         public int frequency { get; private set; }
         public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
         }
     }
 
@@ -54,11 +53,6 @@ namespace UnityEngine
         {
             _playing = true;
             _startTime = Time.unscaledTime;
-        }
-
-        public void Stop()
-        {
-            _playing = false;
         }
 
         // Nothing is decoded, so the spectrum is that of silence.

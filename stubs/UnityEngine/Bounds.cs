@@ -10,12 +10,6 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 extents;
 
-        public Vector3 size
-        {
-            get { return extents * 2f; }
-            set { extents = value * 0.5f; }
-        }
-
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
         #endregion
@@ -25,12 +19,6 @@ namespace UnityEngine
         {
             this.center = center;
             extents = size * 0.5f;
-        }
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min, hi = max;
-            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
         }
 
         public override string ToString()

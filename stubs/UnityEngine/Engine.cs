@@ -15,7 +15,6 @@ namespace UnityEngine
         internal static readonly List<Collider> Colliders = new List<Collider>();
         private static readonly List<NavMeshAgent> _agents = new List<NavMeshAgent>();
         private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
-        private static readonly List<Object> _toDestroy = new List<Object>();
         private static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
         #endregion
 
@@ -42,7 +41,6 @@ namespace UnityEngine
             Colliders.Clear();
             _agents.Clear();
             _coroutines.Clear();
-            _toDestroy.Clear();
             Physics.Reset();
             FrameCount = 0;
             Time.Reset();
@@ -84,7 +82,7 @@ namespace UnityEngine
                 agent.Move();
             }
             CallStarted("LateUpdate");
-            DestroyQueued();
+            StopInactiveCoroutines();
         }
 
         public static void Run(float seconds)
@@ -171,60 +169,6 @@ namespace UnityEngine
             _coroutines.RemoveAll(c => c._owner._destroyed || !c._owner.gameObject.activeInHierarchy);
         }
 
-        internal static void QueueDestroy(Object obj)
-        {
-            _toDestroy.Add(obj);
-        }
-
-        private static void DestroyQueued()
-        {
-            List<Object> queued = new List<Object>(_toDestroy);
-            _toDestroy.Clear();
-            foreach (Object obj in queued)
-            {
-                if (obj is GameObject go)
-                {
-                    go.transform.SetParentRaw(null);
-                    DestroyTree(go);
-                }
-                else if (obj is Component c && !c._destroyed)
-                {
-                    DestroyComponent(c);
-                    c._gameObject._components.Remove(c);
-                }
-            }
-            _objects.RemoveAll(o => o._destroyed);
-            _behaviours.RemoveAll(o => o._destroyed);
-            Colliders.RemoveAll(o => o._destroyed);
-            _agents.RemoveAll(o => o._destroyed);
-            StopInactiveCoroutines();
-        }
-
-        private static void DestroyTree(GameObject go)
-        {
-            if (go._destroyed)
-            {
-                return;
-            }
-            foreach (Component c in go._components.ToArray())
-            {
-                DestroyComponent(c);
-            }
-            foreach (Transform child in go.transform._children.ToArray())
-            {
-                DestroyTree(child.gameObject);
-            }
-            go._destroyed = true;
-        }
-
-        private static void DestroyComponent(Component c)
-        {
-            if (c is MonoBehaviour b && b._awoken)
-            {
-                Call(b, "OnDestroy", null);
-            }
-            c._destroyed = true;
-        }
         #endregion
 
         #region MESSAGES

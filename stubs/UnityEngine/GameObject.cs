@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's GameObject: components, active state, layer, primitives and SendMessage.
+// Stand-in for the Unity engine's GameObject: components, active state, layer and primitives.
 using System;
 using System.Collections.Generic;
 
@@ -35,11 +35,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return _transform; }
-        }
-
-        public GameObject gameObject
-        {
-            get { return this; }
         }
 
         public int layer { get; set; }
@@ -150,11 +145,6 @@ namespace UnityEngine
             {
                 child.gameObject.Collect(result, includeInactive);
             }
-        }
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            Engine.Send(this, methodName, value, false);
         }
 
         public static GameObject CreatePrimitive(PrimitiveType type)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Input, Touch, TouchPhase and KeyCode: keys and one pointer fed by the host through Engine.
+// Stand-in for the Unity engine's Input, Touch and KeyCode: keys and one pointer fed by the host through Engine.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,20 +9,10 @@ namespace UnityEngine
         Escape = 27
     }
 
-    public enum TouchPhase
-    {
-        Began = 0,
-        Moved = 1,
-        Stationary = 2,
-        Ended = 3,
-        Canceled = 4
-    }
-
     public struct Touch
     {
         public int fingerId { get; internal set; }
         public Vector2 position { get; internal set; }
-        public TouchPhase phase { get; internal set; }
     }
 
     public static class Input
@@ -89,10 +79,8 @@ namespace UnityEngine
             _queuedKeys.Clear();
             _wasHeld = _held;
             _held = _queuedHeld;
-            Vector3 last = mousePosition;
             mousePosition = _queuedPosition;
-            TouchPhase phase = !_held ? TouchPhase.Ended : !_wasHeld ? TouchPhase.Began : last == mousePosition ? TouchPhase.Stationary : TouchPhase.Moved;
-            _touch = new Touch { fingerId = 0, position = new Vector2(mousePosition.x, mousePosition.y), phase = phase };
+            _touch = new Touch { fingerId = 0, position = new Vector2(mousePosition.x, mousePosition.y) };
         }
 
         internal static void Reset()

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Object: name, Instantiate (whole hierarchy with repointed references), Destroy and "destroyed equals null".
+// Stand-in for the Unity engine's Object: name, Instantiate (whole hierarchy with repointed references) and "destroyed equals null".
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         #region FIELDS
         internal bool _destroyed;
-        internal bool _pendingDestroy;
         #endregion
 
         #region PROPERTIES
@@ -38,11 +37,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object o)
-        {
-            return !IsNull(o);
-        }
-
         public override bool Equals(object other)
         {
             return other is Object o ? this == o : other == null && IsNull(this);
@@ -51,17 +45,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return RuntimeHelpers.GetHashCode(this);
-        }
-        #endregion
-
-        #region DESTROY
-        public static void Destroy(Object obj)
-        {
-            if (!IsNull(obj) && !obj._pendingDestroy && !(obj is Transform))
-            {
-                obj._pendingDestroy = true;
-                Engine.QueueDestroy(obj);
-            }
         }
         #endregion
 
@@ -141,7 +124,6 @@ namespace UnityEngine
                 Component cc = (Component)sc.MemberwiseClone();
                 cc._awoken = false;
                 cc._started = false;
-                cc._pendingDestroy = false;
                 go.Attach(cc);
                 map[sc] = cc;
             }

@@ -36,11 +36,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
 
-        public GameObject gameObject
-        {
-            get { return collider.gameObject; }
-        }
-
         public Transform transform
         {
             get { return collider.attachedRigidbody != null ? collider.attachedRigidbody.transform : collider.transform; }

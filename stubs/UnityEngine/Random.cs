@@ -15,11 +15,6 @@ namespace UnityEngine
             _random = new System.Random(seed);
         }
 
-        internal static void Reset()
-        {
-            _random = new System.Random();
-        }
-
         public static float Range(float minInclusive, float maxInclusive)
         {
             return minInclusive + (maxInclusive - minInclusive) * value;

@@ -66,8 +66,7 @@ namespace UnityEngine
 
         public Shader shader;
 
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+        public Texture mainTexture { get { return Get<Texture>("_MainTex", null); } set { SetTexture("_MainTex", value); } }
 
         public Vector2 mainTextureOffset
         {
@@ -104,20 +103,14 @@ namespace UnityEngine
 
         public void SetColor(string name, Color value) { SetColor(Shader.PropertyToID(name), value); }
         public void SetColor(int nameID, Color value) { _properties[nameID] = value; }
-        public Color GetColor(string name) { return GetColor(Shader.PropertyToID(name)); }
-        public Color GetColor(int nameID) { return Get(nameID, Color.white); }
         public void SetFloat(string name, float value) { _properties[Shader.PropertyToID(name)] = value; }
-        public float GetFloat(string name) { return Get(name, 0f); }
         public void SetInt(string name, int value) { SetFloat(name, value); }
-        public int GetInt(string name) { return (int)GetFloat(name); }
         public void SetVector(int nameID, Vector4 value) { _properties[nameID] = value; }
         public Vector4 GetVector(int nameID) { return Get(nameID, Vector4.zero); }
         public void SetFloatArray(string name, float[] values) { _properties[Shader.PropertyToID(name)] = (float[])values.Clone(); }
         public float[] GetFloatArray(string name) { float[] values = Get<float[]>(name, null); return values != null ? (float[])values.Clone() : null; }
         public void SetTexture(string name, Texture value) { SetTexture(Shader.PropertyToID(name), value); }
         public void SetTexture(int nameID, Texture value) { _properties[nameID] = value; }
-        public Texture GetTexture(string name) { return GetTexture(Shader.PropertyToID(name)); }
-        public Texture GetTexture(int nameID) { return Get<Texture>(nameID, null); }
         #endregion
     }
 
@@ -220,20 +213,11 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh sharedMesh;
-
-        public Mesh mesh
-        {
-            get { return sharedMesh; }
-            set { sharedMesh = value; }
-        }
     }
 
     public class Sprite : Object
     {
         #region MEMBERS //////////////////////////////////////////////////////////////////////////////
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public float pixelsPerUnit { get; private set; }
         public Bounds bounds { get; private set; }
         #endregion
 
@@ -242,7 +226,7 @@ namespace UnityEngine
         {
             Vector3 size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f);
             Vector3 center = new Vector3((0.5f - pivot.x) * size.x, (0.5f - pivot.y) * size.y, 0f);
-            return new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit, bounds = new Bounds(center, size) };
+            return new Sprite { bounds = new Bounds(center, size) };
         }
         #endregion
     }
