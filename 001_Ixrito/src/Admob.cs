@@ -17,6 +17,7 @@ public class Admob : MonoBehaviour
     private bool _show;
     private bool _adLoaded;
     private bool _adFailed;
+    private bool _adClosed;
 
     private InterstitialAd _interstitial;
 
@@ -26,6 +27,7 @@ public class Admob : MonoBehaviour
     {
         _adLoaded = false;
         _adFailed = false;
+        _adClosed = false;
     }
 
     void OnDestroy()
@@ -81,10 +83,12 @@ public class Admob : MonoBehaviour
                 }
                 break;
             case STATE.SHOWING:
-                // Done runs on the frame after Show, so OnAdDone fires without waiting for the ad
-                // to close.
-                Done();
-                _state = STATE.IDLE;
+                // Done waits for the ad to close, so OnAdDone fires once the user has closed it.
+                if (_adClosed)
+                {
+                    Done();
+                    _state = STATE.IDLE;
+                }
                 break;
         }
     }
@@ -160,6 +164,7 @@ public class Admob : MonoBehaviour
 
     private void HandleOnAdClosed(object sender, EventArgs args)
     {
+        _adClosed = true;
     }
     
     private void HandleOnAdLeavingApplication(object sender, EventArgs args)

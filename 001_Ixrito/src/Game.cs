@@ -184,6 +184,7 @@ public class Game : GameBase
                     _activateMachineGun = false;
                     _activateRaptors = false;
                     _activateBlades = false;
+                    _activateMines = false;
                     _introCounter = 3;
                     _counterText.text = _introCounter.ToString();
                     // The chain window depends on the vehicle and is read again on every start.
@@ -398,7 +399,12 @@ public class Game : GameBase
                 }
                 break;
             case STATE.LEVEL_COMPLETE:
-                if (_nextLevel)
+                if (_stop)
+                {
+                    _stop = false;
+                    SetReadyState( true );
+                }
+                else if (_nextLevel)
                 {
                     _nextLevel = false;
                     ++_currentLevel;
@@ -622,8 +628,8 @@ public class Game : GameBase
         int Centi = (int)((time - Secs) * 100);
         _gameOverCounterText.text = Secs.ToString();
         _gameOverCounterTextShadow.text = Secs.ToString();
-        _gameOverCounterDecimalText.text = Centi.ToString();
-        _gameOverCounterDecimalTextShadow.text = Centi.ToString();
+        _gameOverCounterDecimalText.text = Centi.ToString("00");
+        _gameOverCounterDecimalTextShadow.text = Centi.ToString("00");
     }
 
     private void PickUpHandler(PowerUpPickUp.PICKUP pickup)

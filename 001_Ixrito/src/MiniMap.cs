@@ -110,7 +110,7 @@ public class MiniMap : MonoBehaviour
 
 
 		pos		=new Vector3(1000,1000,1000);
-		if(Zombies!=null)
+		if(Zombies!=null && TrackCenter!=null)
 		{
 			length	=_zombieIcons.Length;
 			total		=Zombies.Length;

@@ -156,7 +156,7 @@ public class Tracker : MonoBehaviour {
 
     /// <summary>
     /// Per-axis state machine that follows the target once it passes twice HalfWidth, then keeps
-    /// creeping at _speed so the camera leads it. HalfWidth is used for both axes, even for Z.
+    /// creeping at speed so the camera leads it. HalfWidth is used for both axes, even for Z.
     /// </summary>
     private float TrackAhead(ref AHEAD_STATE state, float localPos, float speed) {
         float direction = 0.0f;
@@ -185,7 +185,7 @@ public class Tracker : MonoBehaviour {
                 }
 
                 if (localPos > (-HalfWidth)) {
-                    direction += (_speed * delta);
+                    direction += (speed * delta);
                 }
 
                 // FORWARD never moves the camera backward; only crossing -2 * HalfWidth reverses
@@ -204,7 +204,7 @@ public class Tracker : MonoBehaviour {
                 }
 
                 if (localPos < HalfWidth) {
-                    direction -= (_speed * delta);
+                    direction -= (speed * delta);
                 }
 
                 // BACKWARD never moves the camera forward, mirroring the FORWARD clamp.

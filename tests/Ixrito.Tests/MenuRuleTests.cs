@@ -42,6 +42,22 @@ namespace Ixrito.Tests
 			Assert.Equal("02:05:37", played.text);
 		}
 
+		[Fact]
+		public void AMenuToldToHideWhileItUnveilsHidesOnceItHasAppeared()
+		{
+			LoadingMenu menu = new GameObject("LoadingMenu").AddComponent<LoadingMenu>();
+
+			Scene.Set(menu, "_buttons", new Ixrito.UI.Menu.Touch[0]);
+			menu.Go();
+			Engine.Step();
+			Engine.Step();
+			menu.Show(true);
+			Engine.Step();
+			menu.Hide();
+			Engine.Run(0.1f);
+			Assert.False(menu.IsVisible());
+		}
+
 		/// <summary>
 		/// The first run's language menu has no Back; the language menu goes back to where it was
 		/// opened (main menu or pause menu), the level select to the main menu.

@@ -109,6 +109,24 @@ namespace Ixrito.Tests
 			Assert.True(game.GameOver);
 		}
 
+		/// <summary>
+		/// A game stopped once its level is complete, and restarted as retry does, starts over.
+		/// </summary>
+		[Fact]
+		public void AGameStoppedOnACompleteLevelStartsOverWhenRestarted()
+		{
+			Game game = Drive();
+
+			Game.GameMode = Game.GAME_MODE.HIGHSCORE_LEVELS;
+			Scene.Set(game, "_zombiesKilledThisLevel", 1000);
+			Engine.Step();
+			Assert.True(game.LevelComplete);
+			game.StopGame();
+			game.ReStartGame();
+			Engine.Run(0.5f);
+			Assert.False(game.LevelComplete);
+		}
+
 		[Fact]
 		public void APickupIsNeverOfTheTypeDrawnJustBefore()
 		{

@@ -163,11 +163,10 @@ namespace Ixrito.UI.Menu
 
 		private void ResetEvents()
 		{
-			// Requests are cleared only after a transition completes, so a Hide made during
-			// unveiling is dropped.
+			// Requests are cleared only after a transition completes; a Hide made during
+			// unveiling is kept, and a stale one is cleared when a Show starts.
 			_go			= false;
 			_show		= false;
-			_hide		= false;
 
 			ResetEventsCallback();
 		}
@@ -208,6 +207,7 @@ namespace Ixrito.UI.Menu
 				{
 					// ShowCallback(true) runs before unveiling, and the UI is activated only once
 					// unveiling ends.
+					_hide = false;
 					ShowCallback(true);
 					_state = STATE.UNVEILING;
 				}
@@ -241,7 +241,7 @@ namespace Ixrito.UI.Menu
 				if (_hide == true)
 				{
 					// Hide requests are checked only while SHOWING; in HIDDEN a hide flag stays
-					// set until the next reset.
+					// set until the next Show.
 					ShowCallback(false);
 					_state = STATE.HIDING;
 				}
