@@ -65,6 +65,9 @@ namespace Ixrito.Tests
 
 			Assert.Equal(left + hits * 0.5f + bonus - (frames + 30) / 60f, TimeLeft(game), 3);
 			Assert.Equal(bonus > 0, Program.Show().Contains("[Extended time!] [+" + bonus.ToString("F2", CultureInfo.InvariantCulture) + "s]"));
+			// The messages hide again once their time is up.
+			Engine.Run(1f);
+			Assert.DoesNotContain(Engine.Objects, go => go.name == "Container" && go.activeInHierarchy);
 		}
 
 		[Theory]
