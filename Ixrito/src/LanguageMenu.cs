@@ -23,34 +23,34 @@ public class LanguageMenu : MenuBase
 				// Button IDs map to indexes into Texts.SupportedLanguages, so this order has to
 				// match that array.
 				case (int)MenuButtons.ENGLISH:
-					language = 0;
+					language = (int)LANGUAGE.ENGLISH;
 					break;
 				case (int)MenuButtons.FRENCH:
-					language = 3;
+					language = (int)LANGUAGE.FRENCH;
 					break;
 				case (int)MenuButtons.ITALIAN:
-					language = 6;
+					language = (int)LANGUAGE.ITALIAN;
 					break;
 				case (int)MenuButtons.GERMAN:
-					language = 4;
+					language = (int)LANGUAGE.GERMAN;
 					break;
 				case (int)MenuButtons.SPANISH:
-					language = 2;
+					language = (int)LANGUAGE.SPANISH;
 					break;
 				case (int)MenuButtons.PORTUGUESE:
-					language = 8;
+					language = (int)LANGUAGE.PORTUGUESE;
 					break;
 				case (int)MenuButtons.RUSSIAN:
-					language = 1;
+					language = (int)LANGUAGE.RUSSIAN;
 					break;
 				case (int)MenuButtons.CHINESE:
-					language = 7;
+					language = (int)LANGUAGE.CHINESE;
 					break;
 				case (int)MenuButtons.DUTCH:
-					language = 5;
+					language = (int)LANGUAGE.DUTCH;
 					break;
 				default:
-					language = -1;
+					language = (int)LANGUAGE.NONE;
 					break;
 				}
 

@@ -38,8 +38,8 @@ public class ScoreReporter : MonoBehaviour
 	/* Platform, achievementID */
 	private static	string[][]	_achievements	=
 	new string[][] {
-	new string[4]{ "<ACHIEVEMENT_ID_KILLS_100>",	"<ACHIEVEMENT_ID_KILLS_1000>",	"<ACHIEVEMENT_ID_KILLS_5000>",	"<ACHIEVEMENT_ID_KILLS_10000>" },
-	new string[4]{ "ZOMBIES_100",			"ZOMBIES_1000",			"ZOMBIES_5000",			"ZOMBIES_10000" }
+	new string[(int)ACHIEVEMENTS.TOTAL]{ "<ACHIEVEMENT_ID_KILLS_100>",	"<ACHIEVEMENT_ID_KILLS_1000>",	"<ACHIEVEMENT_ID_KILLS_5000>",	"<ACHIEVEMENT_ID_KILLS_10000>" },
+	new string[(int)ACHIEVEMENTS.TOTAL]{ "ZOMBIES_100",			"ZOMBIES_1000",			"ZOMBIES_5000",			"ZOMBIES_10000" }
 	};
 
 	/// <summary>

@@ -137,7 +137,7 @@ namespace Ixrito.Tests
 			PowerUpPickUp pickUp = go.AddComponent<PowerUpPickUp>();
 			OnTrigger trigger = go.AddComponent<OnTrigger>();
 			PowerUpPickUp.PICKUP last = PowerUpPickUp.PICKUP.TOTAL, drawn = last;
-			int[] counts = new int[4];
+			int[] counts = new int[(int)PowerUpPickUp.PICKUP.TOTAL];
 
 			Scene.Set(pickUp, "_model", new GameObject("Model"));
 			Scene.Set(pickUp, "_collider", trigger);

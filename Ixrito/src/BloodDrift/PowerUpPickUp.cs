@@ -37,7 +37,7 @@ namespace BloodDrift
         /// afterwards.
         /// </summary>
         [SerializeField]
-        private bool[] _exclude = new bool[4];
+        private bool[] _exclude = new bool[(int)PICKUP.TOTAL];
 
         // RANDOM VALUES
         private int     _totalRandomValues = 64;

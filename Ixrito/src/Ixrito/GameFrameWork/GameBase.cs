@@ -46,7 +46,7 @@ namespace Ixrito.GameFrameWork
         {
             // The first four achievements each get this session's score as steps: a score of 12
             // adds 12 steps to each.
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < (int)ScoreReporter.ACHIEVEMENTS.TOTAL; i++)
             {
                 ScoreReporter.IncrementAchievement((ScoreReporter.ACHIEVEMENTS)i, SessionScore);
             }

@@ -274,15 +274,15 @@ namespace Ixrito.Language
                 int textLength = textCol.texts.Length;
 
                 //ensure static so only need to parse json once 
-                _strings = new string[44][];
+                _strings = new string[(int)TEXT_ID.TOTAL_STRINGS][];
                 // There are 44 fixed slots, one per TEXT_ID value. A slot with no JSON record
                 // stays null.
-                _size = new float[44][];
-                _font = new int[44][];
-                _linespace = new float[44][];
+                _size = new float[(int)TEXT_ID.TOTAL_STRINGS][];
+                _font = new int[(int)TEXT_ID.TOTAL_STRINGS][];
+                _linespace = new float[(int)TEXT_ID.TOTAL_STRINGS][];
 
                 //one bool per language check whether the json read-in has it set as supported
-                SupportedLanguages = new bool[9];
+                SupportedLanguages = new bool[(int)LANGUAGE.TOTAL_LANGUAGES];
                 SupportedLanguages[(int)LANGUAGE.CHINESE] = textCol.supportedLanguages.ch;
                 SupportedLanguages[(int)LANGUAGE.GERMAN] = textCol.supportedLanguages.de;
                 SupportedLanguages[(int)LANGUAGE.ENGLISH] = textCol.supportedLanguages.en;               
@@ -303,12 +303,12 @@ namespace Ixrito.Language
                     if (index >= 0 && index < _strings.Length)
                     {
                         //allocate arrays to hold the languages for that index
-                        _strings[index] = new string[9];
+                        _strings[index] = new string[(int)LANGUAGE.TOTAL_LANGUAGES];
                         // Each record gets fresh per-language arrays, so a later record with the
                         // same id replaces an earlier one completely.
-                        _size[index] = new float[9];
-                        _font[index] = new int[9];
-                        _linespace[index] = new float[9];
+                        _size[index] = new float[(int)LANGUAGE.TOTAL_LANGUAGES];
+                        _font[index] = new int[(int)LANGUAGE.TOTAL_LANGUAGES];
+                        _linespace[index] = new float[(int)LANGUAGE.TOTAL_LANGUAGES];
 
                         //set the string, size and font values of this index based on the read-in structure
                         _strings[index][(int)LANGUAGE.ENGLISH] = textRecord.text.en;
