@@ -527,10 +527,8 @@ namespace Ixrito.RightSlice
 
                 for (int i = 0; i < (totalHits-1); ++i) {
                     swap = hits[i+1];
-                    var lastTransform = temp.transform;
-                    var nextTransform = swap.transform;
-                    float first = Vector3.Distance(start, lastTransform.position);
-                    float second = Vector3.Distance(start, nextTransform.position);
+                    float first = Vector3.Distance(start, temp.transform.position);
+                    float second = Vector3.Distance(start, swap.transform.position);
 
                     if (second < first) {
                         sorted = true;

@@ -36,7 +36,7 @@ public class MiniMap : MonoBehaviour
 			_zombieIcons=new SpriteRenderer[30];
 			for(int i=0; i<_zombieIcons.Length; i++)
 			{
-				_zombieIcons[i]					=Instantiate(_zombieIconPrefab) as SpriteRenderer;
+				_zombieIcons[i]					=Instantiate(_zombieIconPrefab);
 				_zombieIcons[i].transform.parent=_mapCenter;
 			}
 		}

@@ -277,11 +277,7 @@ public class Vehicle : MonoBehaviour {
     }
 
     public bool CurrentModelLocked() {
-        bool locked = true;
-
-        locked = Ixrito.Persistence.PersistenceManager<PersistentData>.ItemIsLocked(_models[_currentModel].Lock);
-
-        return locked;
+        return Ixrito.Persistence.PersistenceManager<PersistentData>.ItemIsLocked(_models[_currentModel].Lock);
     }
 
     public float GetComboChainTime() {

@@ -189,7 +189,7 @@ namespace BloodDrift
 			_bullets		=new Projectile[MaxBullets];
 			for(int i=0; i<MaxBullets; i++)
 			{
-				p=Instantiate(_bulletPrefab) as Projectile;
+				p=Instantiate(_bulletPrefab);
 				p.Init();
 				_bullets[i]	=p;
 			}

@@ -135,8 +135,7 @@ namespace BloodDrift
             _mines = new Mine[MinePoolSize];
             for (i = 0; i < MinePoolSize; i++)
             {
-                Mine mine = Instantiate(_minePrefab);
-                _mines[i] = mine;
+                _mines[i] = Instantiate(_minePrefab);
             }
 
             _currentMine = 0;

@@ -123,7 +123,7 @@ namespace Ixrito.Language
 
             if (textAsset != null)
             {
-                texts = (TextCollection)(JsonUtility.FromJson<TextCollection>(textAsset.text));
+                texts = JsonUtility.FromJson<TextCollection>(textAsset.text);
             }
         }
 
@@ -142,7 +142,7 @@ namespace Ixrito.Language
             TextCollection result = null;
             if (textAsset != null)
             {
-                result = (TextCollection)(JsonUtility.FromJson<TextCollection>(textAsset.text));
+                result = JsonUtility.FromJson<TextCollection>(textAsset.text);
             }
 
             return result;

@@ -53,7 +53,7 @@ namespace Ixrito.PixelBlood
         {
             // Splat size in UV units. The manager passes its Resolution here, so with 128 a splat
             // is 1/128 = one texel wide.
-            _splatWidth = 1.0f / (float)splatsPerLine;
+            _splatWidth = 1.0f / splatsPerLine;
 
             _renderer.material.SetTexture("_MainTex", _target);
 
