@@ -26,7 +26,7 @@ public class BloodWorld : MonoBehaviour
             // same frame.
             tile.ManualUpdate();
             tile.Darken();
-            tile.UpdateMateria();
+            tile.UpdateMaterial();
         }
     }
 

@@ -136,7 +136,7 @@ public class BloodWorldTile : MonoBehaviour
         _blood[index] = 1;
     }
 
-    public void UpdateMateria()
+    public void UpdateMaterial()
     {
         _renderer.material.SetFloatArray("_Blood", _blood);
     }

@@ -178,7 +178,7 @@ public class Game : GameBase
                 {
                     _start = false;
                     _messageBox.Clear();
-                    PlaceVehcileAtTrackStart();
+                    PlaceVehicleAtTrackStart();
                     _miniMap.Zombies = _activeZombies;
                     _powerUps.Reset();
                     _activateMachineGun = false;
@@ -526,7 +526,7 @@ public class Game : GameBase
         }
     }
 
-    public void RecyleAllZombies()
+    public void RecycleAllZombies()
     {
         int Index, Size;
         Zombie zombie;
@@ -651,7 +651,7 @@ public class Game : GameBase
         }
     }
 
-    public void PlaceVehcileAtTrackStart()
+    public void PlaceVehicleAtTrackStart()
     {
         _car.StopCar();
         _car.transform.position = _trackManager.StartPos.position;

@@ -53,7 +53,7 @@ public class Zombie : Ixrito.ResourceManagement.PoolObject
     private enum STATE { LIMBO, IDLE, DYING, DEAD, RECYCLE_ME }
     private STATE _state;
 
-    private float _timeToGetRycled;
+    private float _timeToGetRecycled;
     private float _timeToDisappear;
     private Vector3 _target = Vector3.zero;
 
@@ -143,12 +143,12 @@ public class Zombie : Ixrito.ResourceManagement.PoolObject
                 if(time > _timeToDisappear)
                 {
                     _ragDoll.SetActive(false);
-                    _timeToGetRycled = time + TIME_TO_DISPOSE;
+                    _timeToGetRecycled = time + TIME_TO_DISPOSE;
                     _state = STATE.DEAD;
                 }
                 break;
             case STATE.DEAD:
-                if(time >= _timeToGetRycled)
+                if(time >= _timeToGetRecycled)
                 {
                     Recycle = true;
                     _state = STATE.RECYCLE_ME;

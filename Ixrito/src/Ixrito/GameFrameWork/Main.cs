@@ -77,7 +77,7 @@ namespace Ixrito.GameFrameWork
         private float _splashDuration = 10f;
 
         private float _timeToContinue;
-        private float _gamerOverLingerTime = 3f;
+        private float _gameOverLingerTime = 3f;
 
         [SerializeField]
         private TrackManager _trackManager;
@@ -422,8 +422,8 @@ namespace Ixrito.GameFrameWork
 
                         // The vehicle is placed on the new track and zombies are recycled before
                         // the camera moves, so the move to the game shows the fresh track.
-                        _game.PlaceVehcileAtTrackStart();
-                        _game.RecyleAllZombies();
+                        _game.PlaceVehicleAtTrackStart();
+                        _game.RecycleAllZombies();
                         _menuManager.Hide();
                         if (_mover != null)
                         {
@@ -526,9 +526,9 @@ namespace Ixrito.GameFrameWork
                     }
                     else if (_game.GameOver)
                     {
-                        // The game-over screen lingers for _gamerOverLingerTime (3 s) of unscaled
+                        // The game-over screen lingers for _gameOverLingerTime (3 s) of unscaled
                         // time before the ad.
-                        _timeToContinue = _currentTime + _gamerOverLingerTime;
+                        _timeToContinue = _currentTime + _gameOverLingerTime;
                         _menuManager.Show(MenuID.GAME_OVER, true);
                         _state = STATE.SHOWING_GAME_OVER;
                     }
@@ -1112,9 +1112,9 @@ namespace Ixrito.GameFrameWork
         /// Ads count as removed only on success, but _purchaseDone is set either way so
         /// BUYING_AD_REMOVER always goes back.
         /// </summary>
-        private void PurchaseDoneHandler(bool succes)
+        private void PurchaseDoneHandler(bool success)
         {
-            if (succes)
+            if (success)
             {
                 PersistenceManager<PersistentData>.Data.AdsRemoved = true;
                 PersistenceManager<PersistentData>.SetDirty();
