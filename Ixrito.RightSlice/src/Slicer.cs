@@ -140,7 +140,7 @@ namespace Ixrito.RightSlice
         /// </summary>
         public void Initialize()
         {
-            if (_instance == null)
+            if (_updateLoop == null)
             {
                 _farPoints = new Vector3[MaxLength];
                 _nearPoints = new Vector3[MaxLength];
@@ -171,7 +171,7 @@ namespace Ixrito.RightSlice
                 // The loop is started before _raycastBuffer is allocated; that is fine because a
                 // coroutine's first step runs synchronously and _length is still 0, so no cast
                 // happens before the buffer exists.
-                _instance = StartCoroutine(UpdateLoop());
+                _updateLoop = StartCoroutine(UpdateLoop());
 
                 _raycastBuffer = new RaycastHit[64];
                 for (int i = 0; i < _raycastBuffer.Length; i++) {
@@ -191,10 +191,10 @@ namespace Ixrito.RightSlice
 
         private void TheLoop()
         {
-            bool mouseDown = false;
-            // Inverted flag: true means "no input held"; it becomes false when the mouse button or
+            bool hasPoint = false;
+            // True while no input is held; it becomes false when the mouse button or
             // the tracked finger is down.
-            bool touchDown = true;
+            bool released = true;
 
             float x = 0.0f, y = 0.0f;
 
@@ -205,7 +205,7 @@ namespace Ixrito.RightSlice
                 {
                     if (Input.GetMouseButton(0))
                     {
-                        touchDown = false;
+                        released = false;
                     }
                 }
                 else
@@ -213,15 +213,15 @@ namespace Ixrito.RightSlice
                     if (Input.touchCount > 0)
                     {
                         // Stops at the first touch that matches FingerId.
-                        for (int i = 0; i < Input.touchCount && touchDown != false; i++)
+                        for (int i = 0; i < Input.touchCount && released != false; i++)
                         {
                             Touch touch = Input.GetTouch(i);
                             if (touch.fingerId == FingerId)
                             {
-                                touchDown = false;
+                                released = false;
                                 x = Input.GetTouch(i).position.x;
                                 y = Input.GetTouch(i).position.y;
-                                mouseDown = true;
+                                hasPoint = true;
                             }
                         }
                     }
@@ -238,17 +238,17 @@ namespace Ixrito.RightSlice
                     time = Time.timeSinceLevelLoad;
                 }
 
-                // Points are recorded at most once per SampleTime; between samples mouseDown is
+                // Points are recorded at most once per SampleTime; between samples hasPoint is
                 // cleared so no point is stored, but scanning, drawing and decay still run.
                 if (time >= _timeToSample)
                 {
                     if (!runningOnTouchDevice)
                     {
-                        if (!touchDown)
+                        if (!released)
                         {
                             x = Input.mousePosition.x;
                             y = Input.mousePosition.y;
-                            mouseDown = true;
+                            hasPoint = true;
                         }
                     }
 
@@ -257,17 +257,17 @@ namespace Ixrito.RightSlice
                 }
                 else
                 {
-                    mouseDown = false;
+                    hasPoint = false;
                 }
             }
 
-            // While paused touchDown stays true, so the trail resets and the slice sound stops.
-            if (touchDown)
+            // While paused released stays true, so the trail resets and the slice sound stops.
+            if (released)
             {
                 _reset = true;
                 StopSliceSound();
             }
-            else if (mouseDown)
+            else if (hasPoint)
             {
                 _newPoint.x = x;
                 _newPoint.y = y;
@@ -518,11 +518,11 @@ namespace Ixrito.RightSlice
         private void Sort(ref Vector3 start, ref RaycastHit[] hits, int totalHits) {
             // Simple bubble sort.
 
-            bool sorted = true;
+            bool swapped = true;
             RaycastHit swap, temp;
 
             do {
-                sorted = false;
+                swapped = false;
                 temp = hits[0];
 
                 for (int i = 0; i < (totalHits-1); ++i) {
@@ -531,7 +531,7 @@ namespace Ixrito.RightSlice
                     float second = Vector3.Distance(start, swap.transform.position);
 
                     if (second < first) {
-                        sorted = true;
+                        swapped = true;
 
                         hits[i] = swap;
                         hits[i+1] = temp;
@@ -539,7 +539,7 @@ namespace Ixrito.RightSlice
 
                     temp = hits[i+1];
                 }
-            } while (sorted);   
+            } while (swapped);   
         }
 
         private bool ScanLine(ref Vector3 start, ref Vector3 end, bool capsule, float radius)
@@ -630,6 +630,6 @@ namespace Ixrito.RightSlice
         }
 
         private bool runningOnTouchDevice;
-        private Coroutine _instance;
+        private Coroutine _updateLoop;
     }
 }

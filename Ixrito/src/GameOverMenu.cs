@@ -42,16 +42,16 @@ public class GameOverMenu : MenuBase
 		{
 			if (show == true)
 			{
-				int minutes, seconds, milliseconds;
+				int minutes, seconds, hundredths;
 				float timePlayed = Game.TimePlayed;
 
 				// Splits seconds into mm:ss:cc; 125.37 gives minutes 2, seconds 5 and hundredths
 				// 37, shown as "02:05:37".
 				minutes = (int)(timePlayed/60f);
 				seconds = (int)(timePlayed - minutes * 60);
-				milliseconds = (int)((timePlayed - (int)timePlayed) * 100f);
+				hundredths = (int)((timePlayed - (int)timePlayed) * 100f);
 
-				_timePlayed.text = "" + minutes.ToString("D2") + ":" + seconds.ToString("D2") + ":" + milliseconds.ToString("D2");
+				_timePlayed.text = "" + minutes.ToString("D2") + ":" + seconds.ToString("D2") + ":" + hundredths.ToString("D2");
 
 				_score.text = GameBase.SessionScore.ToString();
 				// Throws if the current track index is outside the saved high score array.

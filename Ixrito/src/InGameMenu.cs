@@ -97,7 +97,7 @@ public class InGameMenu : MenuBase
 	/// </summary>
 	public void SetHealth(float health)
 	{
-		int minutes, seconds, milliseconds;
+		int minutes, seconds, hundredths;
 		int length, i;
 
 		// Clamped so a negative remaining time reads 00:00:00 and not as negative fields.
@@ -108,13 +108,13 @@ public class InGameMenu : MenuBase
 
 		minutes = (int)(health/60f);
 		seconds = (int)(health - minutes * 60);
-		milliseconds = (int)((health - (int)health) * 100f);
+		hundredths = (int)((health - (int)health) * 100f);
 
 		length = _health.Length;
 
 		for (i = 0; i < length; i++)
 		{
-			_health[i].text = "" + minutes.ToString("D2") + ":" + seconds.ToString("D2") + ":" + milliseconds.ToString("D2");
+			_health[i].text = "" + minutes.ToString("D2") + ":" + seconds.ToString("D2") + ":" + hundredths.ToString("D2");
 		}
 	}
 

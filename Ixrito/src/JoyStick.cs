@@ -34,7 +34,7 @@ public class JoyStick : MonoBehaviour {
     private void Update()
     {
         bool Down;
-        Vector3 MouseDown = Vector3.zero;
+        Vector3 MousePosition = Vector3.zero;
         Vector3 CenterPoint = Vector3.zero;
         Vector3 CurrentPoint = Vector3.zero;
 
@@ -42,9 +42,9 @@ public class JoyStick : MonoBehaviour {
 
         if (Down)
         {
-            MouseDown = Input.mousePosition;
+            MousePosition = Input.mousePosition;
             // Distance from the camera used when turning the screen point into a world point.
-            MouseDown.z = 5;
+            MousePosition.z = 5;
         }
 
         switch( _state )
@@ -58,9 +58,9 @@ public class JoyStick : MonoBehaviour {
                 {
                     // Only a press in the lower 60% of the screen (mouse y counts up from the
                     // bottom) places the stick.
-                    if (MouseDown.y < Screen.height * 0.6f)
+                    if (MousePosition.y < Screen.height * 0.6f)
                     {
-                        CenterPoint = _camera.ScreenToWorldPoint(MouseDown);
+                        CenterPoint = _camera.ScreenToWorldPoint(MousePosition);
                         _area.position = CenterPoint;
                         _stick.position = CenterPoint;
                         _state = STATE.DOWN;
@@ -77,7 +77,7 @@ public class JoyStick : MonoBehaviour {
                 else
                 {
                     CenterPoint = _area.position;
-                    CurrentPoint = _camera.ScreenToWorldPoint(MouseDown);
+                    CurrentPoint = _camera.ScreenToWorldPoint(MousePosition);
                     // Direction is a unit vector even inside the radius, so steering does not
                     // depend on how far the stick is pushed.
                     Direction = (CurrentPoint - CenterPoint).normalized;

@@ -17,7 +17,7 @@ namespace Ixrito.Tools.Motion
 
 		public	Action			OnArrived;
 
-		private	int				_target;
+		private	int				_targetIndex;
 		private	bool			_go;
 		private	float			_elapsed;
 		private	Vector3			_startPos;
@@ -26,9 +26,9 @@ namespace Ixrito.Tools.Motion
 		#endregion
 
 		#region METHODS //////////////////////////////////////////////////////////////////////////
-		public void SetTarget(int target)
+		public void SetTarget(int targetIndex)
 		{
-			_target = target;
+			_targetIndex = targetIndex;
 		}
 
 		/// <summary>
@@ -54,7 +54,7 @@ namespace Ixrito.Tools.Motion
 			if (_state == STATE.MOVING)
 			{
 				float t;
-				Transform target = _targets[_target];
+				Transform target = _targets[_targetIndex];
 
 				_elapsed += Time.unscaledDeltaTime;
 				t = _elapsed / _moveTime;

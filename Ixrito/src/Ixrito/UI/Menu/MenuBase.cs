@@ -74,7 +74,7 @@ namespace Ixrito.UI.Menu
 		private void InitializeButtons()
 		{
 			int i;
-			AlignToCamera camera;
+			AlignToCamera aligner;
 
 			// Buttons are wired only after initialization, so presses before that go unreported.
 			for (i = 0; i < _buttons.Length; i++)
@@ -86,10 +86,10 @@ namespace Ixrito.UI.Menu
 				 * linking to other 3D-menus. */
 				if (AlignCamera != null)
 				{
-					camera = _buttons[i].GetComponent<AlignToCamera>();
-					if (camera != null)
+					aligner = _buttons[i].GetComponent<AlignToCamera>();
+					if (aligner != null)
 					{
-						camera.AlignCamera = AlignCamera;
+						aligner.AlignCamera = AlignCamera;
 					}
 				}
 			}
