@@ -8,7 +8,7 @@ using Xunit;
 namespace Ixrito.Tests
 {
 	/// <summary>
-	/// Job 23: the Slicer as a caller joins it: a camera at the origin looking along +z, the Slicer
+	/// The Slicer as a caller joins it: a camera at the origin looking along +z, the Slicer
 	/// with its LineRenderer, and sliceable spheres between the near and far slice planes.
 	/// </summary>
 	public class SlicerTests : EngineTest
